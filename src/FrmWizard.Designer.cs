@@ -307,6 +307,9 @@ namespace QCImportWizard
             this.dtGvNormas.ShowEditingIcon = false;
             this.dtGvNormas.Size = new System.Drawing.Size(557, 366);
             this.dtGvNormas.TabIndex = 4;
+            this.dtGvNormas.CellEnter += new System.Windows.Forms.DataGridViewCellEventHandler(this.dtGvNormas_CellEnter);
+            this.dtGvNormas.CellFormatting += new System.Windows.Forms.DataGridViewCellFormattingEventHandler(this.dtGvNormas_CellFormatting);
+            this.dtGvNormas.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.dtGvNormas_CellValueChanged);
             // 
             // ckColumn
             // 

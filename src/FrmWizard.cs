@@ -293,6 +293,8 @@ namespace QCImportWizard
             #region Carrega Linguage para importar
 
             int langCorrente = _registro.LinguageCorrenteLib;
+            // Cleared first so that Back, then Next, does not list each language twice.
+            cmbBoxLangs.Items.Clear();
             foreach (var lang in _databaseQC.Linguagens.Values)
             {
                 // Only activated languages are listed. The one matching the registry's current
@@ -301,8 +303,9 @@ namespace QCImportWizard
                 {
                     
                         cmbBoxLangs.Items.Add(lang);
+                        // The combo is sorted, so the item just added is not always the last.
                         if (lang.Key == langCorrente)
-                            cmbBoxLangs.SelectedIndex = cmbBoxLangs.Items.Count - 1;
+                            cmbBoxLangs.SelectedItem = lang;
                     
                 }
             }
@@ -693,8 +696,9 @@ namespace QCImportWizard
 
         private void wizardControl2_BackButtonClick(object sender, CancelEventArgs e)
         {
-            // Back lands on the step after telaAtual, which is the step entered by the last Next.
-            wizardControl2.CurrentStepIndex = (int)telaAtual + 1;
+            // Back leaves the current step for the one before it, which becomes telaAtual, so
+            // that Back pressed again goes back one more step.
+            telaAtual = (Telas)(wizardControl2.CurrentStepIndex - 1);
             switch ((Telas)wizardControl2.CurrentStepIndex)
             {
                 case Telas.EscolhaPacote:
@@ -729,6 +733,37 @@ namespace QCImportWizard
                 grid.BeginEdit(true);
                 ((ComboBox)grid.EditingControl).DroppedDown = true;
             }
+        }
+
+        // Mono's combo cells neither show the DisplayMember of their value nor keep the
+        // ValueMember of the item picked, as .NET's do; these two handlers do both.
+        private void dtGvNormas_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+        {
+            DataRow dr = getLinhaCombo(e.ColumnIndex, e.Value, "key");
+            if (dr != null)
+            {
+                e.Value = dr["desc"];
+                e.FormattingApplied = true;
+            }
+        }
+
+        private void dtGvNormas_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex >= 0)
+            {
+                DataGridViewCell cell = dtGvNormas.Rows[e.RowIndex].Cells[e.ColumnIndex];
+                DataRow dr = getLinhaCombo(e.ColumnIndex, cell.Value, "desc");
+                if (dr != null && getLinhaCombo(e.ColumnIndex, cell.Value, "key") == null)
+                    cell.Value = dr["key"];
+            }
+        }
+
+        private DataRow getLinhaCombo(int pColuna, object pValor, string pCampo)
+        {
+            DataGridViewComboBoxColumn coluna = pColuna < 0 ? null : dtGvNormas.Columns[pColuna] as DataGridViewComboBoxColumn;
+            if (coluna == null || coluna.DataSource == null || pValor == null)
+                return null;
+            return ((DataTable)coluna.DataSource).Rows.Cast<DataRow>().FirstOrDefault(dr => dr[pCampo].ToString() == pValor.ToString());
         }
 
         private void setCursorWait()
