@@ -24,6 +24,25 @@ namespace QCImportWizard.Tests
             return pacote;
         }
 
+        private static string novaPasta()
+        {
+            return Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        }
+
+        private static string copiaDatabase()
+        {
+            string caminho = novaPasta() + ".xml";
+            File.Copy(Path.Combine(Assistente.PastaPrograma, "Database", "qc.xml"), caminho);
+            return caminho;
+        }
+
+        private static CDatabaseQC carrega(string pCaminho)
+        {
+            CDatabaseQC qc = new CDatabaseQC(pCaminho);
+            qc.load();
+            return qc;
+        }
+
         private static EItem item(EItem pPasta, params string[] pCaminho)
         {
             return pCaminho.Aggregate(pPasta, (pasta, nome) => pasta.Itens.Single(i => i.Descricao == nome));
@@ -32,20 +51,17 @@ namespace QCImportWizard.Tests
         [Fact]
         public void ImporterCopiesMarkedItemsInTheirFoldersAndSaves()
         {
-            CDatabaseQC origem = abrePacote(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).QC;
+            CDatabaseQC origem = abrePacote(novaPasta()).QC;
             origem.PastaRaiz.Descricao = "Imported agora";
             item(origem.PastaRaiz, "Motores", "W22").Marcado = true;
             item(origem.PastaRaiz, "Motores", "W21").Marcado = true;
             item(origem.PastaRaiz, "Sensores", "Sensor").Marcado = true;
-            string caminho = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
-            File.Copy(Path.Combine(Assistente.PastaPrograma, "Database", "qc.xml"), caminho);
-            CDatabaseQC destino = new CDatabaseQC(caminho);
-            destino.load();
+            string caminho = copiaDatabase();
+            CDatabaseQC destino = carrega(caminho);
 
             new CImportador(origem, destino, new Dictionary<int, int> { { 1, 3 } }, 2).importaPacote();
 
-            CDatabaseQC salvo = new CDatabaseQC(caminho);
-            salvo.load();
+            CDatabaseQC salvo = carrega(caminho);
             Assert.Equal(new[] { 1, 2, 3, 4 }, salvo.Normas.Keys);
             Assert.Equal("DIN 40900", salvo.Normas[4].Descricao);
             EItem importado = item(salvo.PastaRaiz, "Imported agora");
@@ -57,12 +73,9 @@ namespace QCImportWizard.Tests
         [Fact]
         public void ImporterSkipsFoldersWithoutMarkedItems()
         {
-            CDatabaseQC origem = abrePacote(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).QC;
+            CDatabaseQC origem = abrePacote(novaPasta()).QC;
             item(origem.PastaRaiz, "Sensores", "Sensor").Marcado = true;
-            string caminho = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
-            File.Copy(Path.Combine(Assistente.PastaPrograma, "Database", "qc.xml"), caminho);
-            CDatabaseQC destino = new CDatabaseQC(caminho);
-            destino.load();
+            CDatabaseQC destino = carrega(copiaDatabase());
 
             new CImportador(origem, destino, new Dictionary<int, int> { { 7, 1 } }, 1).importaPacote();
 
@@ -73,7 +86,7 @@ namespace QCImportWizard.Tests
         [Fact]
         public void PackageUnpacksTwiceIntoTheSameFolderAndReadsItsInfo()
         {
-            string tmp = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string tmp = novaPasta();
             CPacote pacote = abrePacote(tmp);
             pacote.descompact(tmp);
             pacote.loadInfoPackage();
@@ -93,7 +106,7 @@ namespace QCImportWizard.Tests
         [Fact]
         public void TreeNodesCarryThePackagesOwnItems()
         {
-            CDatabaseQC qc = abrePacote(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).QC;
+            CDatabaseQC qc = abrePacote(novaPasta()).QC;
             Assistente.emThreadUI(() =>
             {
                 TreeView tree = new TreeView();
