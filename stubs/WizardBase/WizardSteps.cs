@@ -41,9 +41,9 @@ namespace WizardBase
         }
 
         /// <summary>
-        /// Draws the title and, in the given box, the subtitle.
+        /// Draws the title and the subtitle, each wrapped in its box.
         /// </summary>
-        protected void drawTexts(Graphics pGraphics, Point pTitle, float pTitleSize, Rectangle pSubtitle)
+        protected void drawTexts(Graphics pGraphics, Rectangle pTitle, float pTitleSize, Rectangle pSubtitle)
         {
             using (Font fonte = new Font(Font.FontFamily, pTitleSize, FontStyle.Bold))
             using (Brush pincel = new SolidBrush(ForeColor))
@@ -66,7 +66,7 @@ namespace WizardBase
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            drawTexts(e.Graphics, new Point(20, 20), 14f, new Rectangle(22, 70, Width - 44, Height - 90));
+            drawTexts(e.Graphics, new Rectangle(20, 20, Width - 40, 60), 14f, new Rectangle(22, 90, Width - 44, Height - 110));
         }
     }
 
@@ -82,7 +82,7 @@ namespace WizardBase
             base.OnPaint(e);
             e.Graphics.FillRectangle(SystemBrushes.Window, 0, 0, Width, HeaderHeight);
             e.Graphics.DrawLine(SystemPens.ControlDark, 0, HeaderHeight, Width, HeaderHeight);
-            drawTexts(e.Graphics, new Point(15, 10), 9f, new Rectangle(35, 32, Width - 50, HeaderHeight - 34));
+            drawTexts(e.Graphics, new Rectangle(15, 10, Width - 30, 20), 9f, new Rectangle(35, 32, Width - 50, HeaderHeight - 34));
         }
     }
 
