@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -14,7 +15,7 @@ using Xunit;
 namespace QCImportWizard.Tests
 {
     /// <summary>
-    /// Runs FrmWizard as Program creates it, shown on a UI thread of its own, with registro.xml
+    /// Runs FrmWizard as Program creates it, shown on the test run's UI thread, with registro.xml
     /// beside the program pointing at a fresh copy of the sample database; the tests press the
     /// wizard's own buttons.
     /// </summary>
@@ -34,6 +35,14 @@ namespace QCImportWizard.Tests
         public WizardControl Wizard { get; private set; }
 
         public string Database { get; private set; }
+
+        /// <summary>
+        /// The form's temp folder, where it unpacks the packages.
+        /// </summary>
+        public string PastaTemp
+        {
+            get { return (string)typeof(FrmWizard).GetField("_tmpPath", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form); }
+        }
 
         #endregion
 

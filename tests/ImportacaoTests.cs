@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using QCImportLib.Database;
 using QCImportLib.Entidades;
@@ -48,7 +47,7 @@ namespace QCImportWizard.Tests
                 Assert.Equal("Motores", motores.Descricao);
                 Assert.Equal(new[] { "W22:4:2", "W21:2:2" }, motores.Itens.Select(i => i.Descricao + ":" + i.Norma + ":" + i.Linguagem));
 
-                string tmp = (string)typeof(FrmWizard).GetField("_tmpPath", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(a.Form);
+                string tmp = a.PastaTemp;
                 Assert.True(Directory.Exists(tmp));
                 a.next();
                 Assert.True(a.Form.IsDisposed);

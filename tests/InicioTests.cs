@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using WizardBase;
 using Xunit;
@@ -43,7 +42,7 @@ namespace QCImportWizard.Tests
                 Assert.False(a.Wizard.CancelButtonVisible);
                 Assert.Equal("Finish", a.controle<Button>("btnNext").Text);
 
-                string tmp = (string)typeof(FrmWizard).GetField("_tmpPath", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(a.Form);
+                string tmp = a.PastaTemp;
                 Directory.CreateDirectory(tmp);
                 a.next();
                 Assert.True(a.Form.IsDisposed);
