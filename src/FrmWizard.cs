@@ -101,6 +101,8 @@ namespace QCImportWizard
             }
             catch
             {
+                // The Next handler's catches end the wizard with the error's message.
+                throw;
             }
         }
         #endregion

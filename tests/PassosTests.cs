@@ -138,16 +138,21 @@ namespace QCImportWizard.Tests
             });
         }
 
-        [Fact]
-        public void PackageThatIsNotAZipEndsOnTheLastStep()
+        [Theory]
+        [InlineData(false, 1)]
+        [InlineData(true, 2)]
+        public void BrokenPackageEndsOnTheLastStep(bool pZip, int pPassos)
         {
-            string ruim = Path.Combine(Path.GetTempPath(), "ruim.libpack");
-            File.WriteAllText(ruim, "not a zip");
+            // Not a zip, it fails on unpacking; a zip with a broken qc.xml fails building the tree.
+            string ruim = pZip ? Assistente.criaPacote("ruim.libpack", "<pacote/>", "<qc><norma key=\"1\" descricao=\"X\"/>")
+                : Path.Combine(Path.GetTempPath(), "ruim.libpack");
+            if (!pZip)
+                File.WriteAllText(ruim, "not a zip");
             Assistente.executa(2, a =>
             {
                 a.next();
                 a.escolhePacotes(ruim);
-                a.next();
+                a.next(pPassos);
                 Assert.Equal(7, a.Wizard.CurrentStepIndex);
                 Assert.Equal("The import could not be completed.", a.controle<Label>("lblFinished").Text);
                 a.next();
