@@ -246,26 +246,30 @@ namespace QCImportWizard
 
                 Dictionary<int, int> dicNorm = new Dictionary<int, int>();
 
-                foreach (DataGridViewRow row in dtGvNormas.Rows)
+                // The grid belongs to the UI thread, so it is read there.
+                Invoke((MethodInvoker)delegate
                 {
-                    // EditedFormattedValue is read so that a checkbox still in edit mode counts
-                    // with its current state. Cell 0 is the checkbox, cell 1 the package standard
-                    // and cell 2 the database standard.
-                    if ((bool)((DataGridViewCheckBoxCell)row.Cells[0]).EditedFormattedValue)
+                    foreach (DataGridViewRow row in dtGvNormas.Rows)
                     {
-                        DataGridViewComboBoxCell comboNormCell = (DataGridViewComboBoxCell)row.Cells[2];
-                        DataGridViewComboBoxCell comboNormPckCell = (DataGridViewComboBoxCell)row.Cells[1];
-
-                        // 10001 is the key CarregaComboCollumn gives its "<select>" row. A row
-                        // mapped to it adds no entry to dicNorm.
-                        if (Convert.ToInt32(comboNormCell.Value) != 10001)
+                        // EditedFormattedValue is read so that a checkbox still in edit mode counts
+                        // with its current state. Cell 0 is the checkbox, cell 1 the package standard
+                        // and cell 2 the database standard.
+                        if ((bool)((DataGridViewCheckBoxCell)row.Cells[0]).EditedFormattedValue)
                         {
-                            // Add throws on a repeated package key. The catch below turns that
-                            // into a generic ImportWizardException result.
-                            dicNorm.Add(Convert.ToInt32(comboNormPckCell.Value), Convert.ToInt32(comboNormCell.Value));
+                            DataGridViewComboBoxCell comboNormCell = (DataGridViewComboBoxCell)row.Cells[2];
+                            DataGridViewComboBoxCell comboNormPckCell = (DataGridViewComboBoxCell)row.Cells[1];
+
+                            // 10001 is the key CarregaComboCollumn gives its "<select>" row. A row
+                            // mapped to it adds no entry to dicNorm.
+                            if (Convert.ToInt32(comboNormCell.Value) != 10001)
+                            {
+                                // Add throws on a repeated package key. The catch below turns that
+                                // into a generic ImportWizardException result.
+                                dicNorm.Add(Convert.ToInt32(comboNormPckCell.Value), Convert.ToInt32(comboNormCell.Value));
+                            }
                         }
                     }
-                }
+                });
 
                 // Packages import one after another with the same mapping and language. The first
                 // exception stops the loop, so later packages are not imported.
