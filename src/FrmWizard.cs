@@ -461,10 +461,10 @@ namespace QCImportWizard
             ((IntermediateStep)wizardControl2.WizardSteps[3]).Title = _mensagens.getMessage(TipoMensagens.Steps.SelectItems, TipoMensagens.Text.Title);
             ((IntermediateStep)wizardControl2.WizardSteps[3]).Subtitle = _mensagens.getMessage(TipoMensagens.Steps.SelectItems, TipoMensagens.Text.Subtitle);
 
-            ((IntermediateStep)wizardControl2.WizardSteps[4]).Title = _mensagens.getMessage(TipoMensagens.Steps.SelectItems, TipoMensagens.Text.Title);
+            ((IntermediateStep)wizardControl2.WizardSteps[4]).Title = _mensagens.getMessage(TipoMensagens.Steps.SelectStandard, TipoMensagens.Text.Title);
             ((IntermediateStep)wizardControl2.WizardSteps[4]).Subtitle = _mensagens.getMessage(TipoMensagens.Steps.SelectStandard, TipoMensagens.Text.Subtitle);
 
-            ((IntermediateStep)wizardControl2.WizardSteps[5]).Title = _mensagens.getMessage(TipoMensagens.Steps.SelectStandard, TipoMensagens.Text.Title);
+            ((IntermediateStep)wizardControl2.WizardSteps[5]).Title = _mensagens.getMessage(TipoMensagens.Steps.SelectLanguage, TipoMensagens.Text.Title);
             ((IntermediateStep)wizardControl2.WizardSteps[5]).Subtitle = _mensagens.getMessage(TipoMensagens.Steps.SelectLanguage, TipoMensagens.Text.Subtitle);
 
             ((IntermediateStep)wizardControl2.WizardSteps[6]).Title = _mensagens.getMessage(TipoMensagens.Steps.ImportingItems, TipoMensagens.Text.Title);
@@ -630,6 +630,8 @@ namespace QCImportWizard
         {
             if (_databaseQC != null)
             {
+                // After an early Cancel the load started in the constructor may still be running.
+                _tLoadBancoLocal.Join();
                 _databaseQC.dispose();
             }
             if (_workerImp != null)
