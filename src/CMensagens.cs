@@ -41,7 +41,7 @@ namespace QCImportWizard
                 _xmlDocument.Load(Path.GetDirectoryName(Application.ExecutablePath) + _caminhoXml + pPath);
                 nodeLanguage = _xmlDocument["language"];
             }
-            catch (XmlException)
+            catch (Exception ex) when (ex is XmlException || ex is IOException)
             {
                 throw new LanguageXmlNotFoundException();
             }
