@@ -139,9 +139,9 @@ namespace QCImportWizard.Tests
         }
 
         [Theory]
-        [InlineData(false, 1)]
-        [InlineData(true, 2)]
-        public void BrokenPackageEndsOnTheLastStep(bool pZip, int pPassos)
+        [InlineData(false)]
+        [InlineData(true)]
+        public void BrokenPackageEndsOnTheLastStep(bool pZip)
         {
             // Not a zip, it fails on unpacking; a zip with a broken qc.xml fails building the tree.
             string ruim = pZip ? Assistente.criaPacote("ruim.libpack", "<pacote/>", "<qc><norma key=\"1\" descricao=\"X\"/>")
@@ -152,7 +152,7 @@ namespace QCImportWizard.Tests
             {
                 a.next();
                 a.escolhePacotes(ruim);
-                a.next(pPassos);
+                a.next(pZip ? 2 : 1);
                 Assert.Equal(7, a.Wizard.CurrentStepIndex);
                 Assert.Equal("The import could not be completed.", a.controle<Label>("lblFinished").Text);
                 a.next();
