@@ -209,11 +209,9 @@ namespace QCImportWizard
             {
                 forcaFinal(error);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string str = ex.Message;
-                ImportWizardException err = new ImportWizardException();
-                forcaFinal(err);
+                forcaFinal(new ImportWizardException());
             }
         }
 
@@ -351,7 +349,6 @@ namespace QCImportWizard
             // This needs at least one database standard, or Rows[0] throws.
             foreach (var normaKey in dicNormasDb.Values)
             {
-                new DataGridViewRow();
                 dtGvNormas.Rows.Add();
                 DataGridViewRow dtr = dtGvNormas.Rows[dtGvNormas.Rows.Count - 1];
                 // The value is stored as a string because DataTable columns added without a type
