@@ -252,7 +252,7 @@ namespace QCImportWizard
                         // EditedFormattedValue is read so that a checkbox still in edit mode counts
                         // with its current state. Cell 0 is the checkbox, cell 1 the package standard
                         // and cell 2 the database standard.
-                        if ((bool)((DataGridViewCheckBoxCell)row.Cells[0]).EditedFormattedValue)
+                        if ((bool)row.Cells[0].EditedFormattedValue)
                         {
                             DataGridViewComboBoxCell comboNormCell = (DataGridViewComboBoxCell)row.Cells[2];
                             DataGridViewComboBoxCell comboNormPckCell = (DataGridViewComboBoxCell)row.Cells[1];
@@ -319,7 +319,7 @@ namespace QCImportWizard
         private void carregarDataGridNormas()
         {
             //gambi comeco
-            ((DataGridViewColumn)dtGvNormas.Columns[0]).HeaderText = String.Empty;
+            dtGvNormas.Columns[0].HeaderText = String.Empty;
             DataGridViewComboBoxColumn column =
                 (DataGridViewComboBoxColumn)dtGvNormas.Columns[1];
             column.HeaderText = _mensagens.getMessage(TipoMensagens.Labels.PackageNorm);
@@ -507,7 +507,7 @@ namespace QCImportWizard
                 }
 
                 // Next is enabled only while at least one existing file remains.
-                if ((from string str in _lstStrCaminhosPacotes select str).Count() > 0)
+                if (_lstStrCaminhosPacotes.Count > 0)
                 {
                     wizardControl2.NextButtonEnabled = true;
                 }
@@ -670,7 +670,7 @@ namespace QCImportWizard
         {
             // Once paths exist, from the command line or an earlier pick, the browse button is
             // disabled and the list can no longer change.
-            if ((from string str in _lstStrCaminhosPacotes select str).Count() > 0)
+            if (_lstStrCaminhosPacotes.Count > 0)
             {
                 txtPckFileName.Text = string.Join(", ", _lstStrCaminhosPacotes.ToArray());
                 btnSearchFileName.Enabled = false;
@@ -838,12 +838,12 @@ namespace QCImportWizard
             string[] strArgs = Environment.GetCommandLineArgs();
 
             // Se tiver argumentos
-            if ((from string str in strArgs select str).Count() > 1)
+            if (strArgs.Length > 1)
             {
                 // Index 0 is the executable path, so scanning starts at 1. Only .libpack files are
                 // kept, compared without regard to case. Unlike dialog picks, these paths are not
                 // checked for existence.
-                for (int i = 1; i < (from string str in strArgs select str).Count(); i++)
+                for (int i = 1; i < strArgs.Length; i++)
                 {
                     if (Path.GetExtension(strArgs[i]).ToUpper() == ".LIBPACK")
                     {
