@@ -238,9 +238,8 @@ namespace QCImportWizard
                 setCursorWait();
 
 
-                // The list arrives as the worker argument; this local hides the field of the same
-                // name.
-                List<CPacote> _lstPacotesImportar = (List<CPacote>)e.Argument;
+                // The list arrives as the worker argument.
+                List<CPacote> lstPacotes = (List<CPacote>)e.Argument;
 
                 Dictionary<int, int> dicNorm = new Dictionary<int, int>();
 
@@ -271,7 +270,7 @@ namespace QCImportWizard
 
                 // Packages import one after another with the same mapping and language. The first
                 // exception stops the loop, so later packages are not imported.
-                foreach (var pacote in _lstPacotesImportar)
+                foreach (var pacote in lstPacotes)
                 {
                     CImportador imp = new CImportador(pacote.QC, _databaseQC, dicNorm, _langSelecionada.Key);
                     imp.importaPacote();
@@ -329,8 +328,8 @@ namespace QCImportWizard
             keyNormColumn.HeaderText = _mensagens.getMessage(TipoMensagens.Labels.BDNorm);
             //gambi fim
 
-            Dictionary<int, ENorma> dicNormasDb = getNormasPacotes(_lstPacotesImportar);
-            DataTable dtNormasPck = CarregaComboCollumn(dicNormasDb, false);
+            Dictionary<int, ENorma> dicNormasPck = getNormasPacotes(_lstPacotesImportar);
+            DataTable dtNormasPck = CarregaComboCollumn(dicNormasPck, false);
 
             column.DataSource = dtNormasPck;
             column.DisplayMember = dtNormasPck.Columns[1].ColumnName;
@@ -347,13 +346,13 @@ namespace QCImportWizard
 
             // Adds one row per package standard, each defaulting to the first database standard.
             // This needs at least one database standard, or Rows[0] throws.
-            foreach (var normaKey in dicNormasDb.Values)
+            foreach (var norma in dicNormasPck.Values)
             {
                 dtGvNormas.Rows.Add();
                 DataGridViewRow dtr = dtGvNormas.Rows[dtGvNormas.Rows.Count - 1];
                 // The value is stored as a string because DataTable columns added without a type
                 // hold strings, and the "key" column is the ValueMember.
-                dtr.Cells[1].Value = normaKey.Key.ToString();
+                dtr.Cells[1].Value = norma.Key.ToString();
                 dtr.Cells[2].Value = dtNormasDb.Rows[0]["key"];
 
             }
@@ -788,7 +787,7 @@ namespace QCImportWizard
         private Dictionary<int, ENorma> getNormasPacotes(List<CPacote> lstPacotes)
         {
             Dictionary<int, ENorma> dicNormas = new Dictionary<int, ENorma>();
-            foreach (var pacote in _lstPacotesImportar)
+            foreach (var pacote in lstPacotes)
             {
                 foreach (var iNorm in pacote.QC.Normas)
                 {
