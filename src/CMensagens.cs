@@ -64,19 +64,19 @@ namespace QCImportWizard
 
         public String getMessage(TipoMensagens.Steps pMsg, TipoMensagens.Text pText)
         {
-            string pTextString = "";
+            string strText = "";
 
             // Any Text value other than Subtitle selects the title.
             if (pText == TipoMensagens.Text.Subtitle)
             {
-                pTextString = "subtitle";
+                strText = "subtitle";
             }
             else
             {
-                pTextString = "title";
+                strText = "title";
             }
 
-            return getMessage("steps", (int)pMsg, pTextString);
+            return getMessage("steps", (int)pMsg, strText);
         }
 
         public String getMessage(TipoMensagens.Messages pMsg)
