@@ -85,24 +85,17 @@ namespace QCImportWizard
         /// </summary>
         private void stepInfoPacote()
         {
-            try
-            {
-                // Forces the tree step to repaint before the packages load.
-                wizardControl2.WizardSteps[3].Update();
-                CMontadoraTree cMontTree = new CMontadoraTree(trvComponents, _mensagens.getMessage(TipoMensagens.Folders.All));
+            // Forces the tree step to repaint before the packages load. A failure in this step
+            // reaches the Next handler's catches, which end the wizard with the error's message.
+            wizardControl2.WizardSteps[3].Update();
+            CMontadoraTree cMontTree = new CMontadoraTree(trvComponents, _mensagens.getMessage(TipoMensagens.Folders.All));
 
-                foreach (var pacote in _lstPacotesImportar)
-                {
-                    // loadDatabase runs before montaTree reads pacote.QC. All packages go into the
-                    // same tree, each under its own name.
-                    pacote.loadDatabase();
-                    cMontTree.montaTree(pacote.QC, pacote.Name);
-                }
-            }
-            catch
+            foreach (var pacote in _lstPacotesImportar)
             {
-                // The Next handler's catches end the wizard with the error's message.
-                throw;
+                // loadDatabase runs before montaTree reads pacote.QC. All packages go into the
+                // same tree, each under its own name.
+                pacote.loadDatabase();
+                cMontTree.montaTree(pacote.QC, pacote.Name);
             }
         }
         #endregion
